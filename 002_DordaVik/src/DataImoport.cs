@@ -8,7 +8,6 @@ using System;
 using System.IO;
 using System.Text;
 using System.Windows.Forms;
-using PT_Medical_Insurance.InsuInterface;
 
 namespace DordaVik
 {

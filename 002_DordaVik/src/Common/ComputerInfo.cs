@@ -45,9 +45,8 @@ namespace DordaVik.Common
         public string GetIP()
         {
             System.Net.IPHostEntry ipEntry = System.Net.Dns.GetHostEntry(System.Net.Dns.GetHostName());
-            // Index 1 is the second address; with only one address this throws
-            // IndexOutOfRangeException, and it may be an IPv6 address.
-            string sAddr = ipEntry.AddressList[1].ToString();
+            // Takes the first IPv4 address of the host.
+            string sAddr = Array.Find(ipEntry.AddressList, a => a.AddressFamily == System.Net.Sockets.AddressFamily.InterNetwork).ToString();
 
             return sAddr;
         }

@@ -68,5 +68,17 @@ namespace DordaVik.Common
             byte[] b = myHMACSHA1.ComputeHash(myData);
             return Convert.ToBase64String(b);
         }
+
+        /// <summary>
+        /// SHA256 摘要，小写十六进制
+        /// </summary>
+        public static string SHA256EncryptStr(string text)
+        {
+            using (SHA256 sha256 = SHA256.Create())
+            {
+                byte[] hash = sha256.ComputeHash(Encoding.UTF8.GetBytes(text));
+                return BitConverter.ToString(hash).Replace("-", "").ToLower();
+            }
+        }
     }
 }

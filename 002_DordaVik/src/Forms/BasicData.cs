@@ -2,8 +2,10 @@ using System;
 using System.ComponentModel;
 using System.Data;
 using System.Drawing;
+using System.IO;
 using System.Windows.Forms;
 using DordaVik.Business;
+using DordaVik.Variables;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using DordaVik.Common;
@@ -294,6 +296,171 @@ namespace DordaVik.Forms
             // which regenerates the columns; if the query fails or finds nothing, the headers are
             // still applied to whatever columns remain.
             setHeaderTxt(directoryType, dgv);
+        }
+
+        /// <summary>
+        /// 目录类别对应的下载交易号：0 西药中药 1 医疗服务 2 医用耗材 3 疾病诊断 4 手术操作 5 门诊慢特病 6 按病种付费 7 日间手术 8 字典
+        /// </summary>
+        private static readonly string[] downloadFunNO = { "1301", "1305", "1306", "1307", "1308", "1309", "1310", "1311", "1901" };
+
+        /// <summary>
+        /// HIS目录对照查询结果，导出 Excel 用
+        /// </summary>
+        private DataTable dtExport = new DataTable();
+
+        private void rbgDirecType_ValueChanged(object sender, int index, string text)
+        {
+            queryHISInsuDirectory(index, 1, pgDownload.PageSize, dgvDirectoy, Global.inf.interfaceDr);
+        }
+
+        private void pgDownload_PageChanged(object sender, int pageIndex, int count)
+        {
+            queryHISInsuDirectory(rbgDirecType.SelectedIndex, pageIndex, count, dgvDirectoy, Global.inf.interfaceDr);
+        }
+
+        private void pgCenterDirect_PageChanged(object sender, int pageIndex, int count)
+        {
+            queryHISInsuDirectory(rbgDirecType_C.SelectedIndex, pageIndex, count, dgvCenterDirectory, Global.inf.interfaceDr);
+        }
+
+        private void btnQuery_Click(object sender, EventArgs e)
+        {
+            queryHISInsuDirectory(rbgDirecType.SelectedIndex, 1, pgDownload.PageSize, dgvDirectoy, Global.inf.interfaceDr);
+        }
+
+        private void btnQueryCenterDirectory_Click(object sender, EventArgs e)
+        {
+            queryHISInsuDirectory(rbgDirecType_C.SelectedIndex, 1, pgCenterDirect.PageSize, dgvCenterDirectory, Global.inf.interfaceDr);
+        }
+
+        /// <summary>
+        /// 从中心下载所选类别的目录（自 tbVer 版本起）并导入 IRIS；字典类别按 tbDicType 下载
+        /// </summary>
+        private void btnDownload_Click(object sender, EventArgs e)
+        {
+            string rtnMsg;
+            int type = rbgDirecType.SelectedIndex;
+            if (type == 8)
+            {
+                downloadDictionary();
+                return;
+            }
+            string funNO = downloadFunNO[type];
+            JObject data = new JObject();
+            data.Add("ver", tbVer.Text);
+            JObject input = new JObject();
+            input.Add("data", data);
+            JObject rtnData = invoker.invokeCenterService(funNO, JsonHelper.setCenterInpar(funNO, input));
+            if (JsonHelper.parseCenterRtnValue(rtnData, out rtnMsg) != 0)
+            {
+                MessageBox.Show("目录下载失败：" + rtnMsg);
+                return;
+            }
+
+            JObject fsDownloadIn = new JObject();
+            fsDownloadIn.Add("file_qury_no", JsonHelper.getDestValue(rtnData, "output.file_qury_no"));
+            fsDownloadIn.Add("filename", JsonHelper.getDestValue(rtnData, "output.filename"));
+            fsDownloadIn.Add("fixmedins_code", Global.inf.hospitalNO);
+            JObject fileInput = new JObject();
+            fileInput.Add("fsDownloadIn", fsDownloadIn);
+            JObject fileRtn = invoker.DownloadCenterFile(JsonHelper.setCenterInpar("9102", fileInput).ToString());
+            if (JsonHelper.parseIrisRtnValue(fileRtn, out rtnMsg) != 0)
+            {
+                MessageBox.Show("目录文件下载失败：" + rtnMsg);
+                return;
+            }
+
+            string zipPath = fileRtn["filePath"].ToString();
+            string txtDir = zipPath.Substring(0, zipPath.LastIndexOf('.'));
+            if (tools.ExtractFile(zipPath, txtDir, out rtnMsg) != 0)
+            {
+                MessageBox.Show("目录文件解压失败：" + rtnMsg);
+                return;
+            }
+            DataImoport dataImport = new DataImoport();
+            JObject importRtn = dataImport.importDataToIrisByTxt(Directory.GetFiles(txtDir)[0], 100, type + 1, uiProcessBar1);
+            if (JsonHelper.parseIrisRtnValue(importRtn, out rtnMsg) != 0)
+            {
+                MessageBox.Show("目录导入失败：" + rtnMsg);
+                return;
+            }
+            MessageBox.Show("目录下载成功，共" + JsonHelper.getDestValue(rtnData, "output.data_cnt") + "条");
+        }
+
+        /// <summary>
+        /// 下载一类字典（1901）并导入 IRIS
+        /// </summary>
+        private void downloadDictionary()
+        {
+            string rtnMsg;
+            JObject data = new JObject();
+            data.Add("type", tbDicType.Text);
+            data.Add("parentValue", "");
+            data.Add("admdvs", "");
+            data.Add("date", tbDicDate.Text);
+            data.Add("valiFlag", "1");
+            JObject input = new JObject();
+            input.Add("data", data);
+            JObject rtnData = invoker.invokeCenterService("1901", JsonHelper.setCenterInpar("1901", input));
+            if (JsonHelper.parseCenterRtnValue(rtnData, out rtnMsg) != 0)
+            {
+                MessageBox.Show("字典下载失败：" + rtnMsg);
+                return;
+            }
+            JArray list = (JArray)rtnData["output"]["list"];
+            DataImoport dataImport = new DataImoport();
+            JObject importRtn = dataImport.importDictionary(uiProcessBar1, list, tbDicType.Text);
+            if (JsonHelper.parseIrisRtnValue(importRtn, out rtnMsg) != 0)
+            {
+                MessageBox.Show("字典导入失败：" + rtnMsg);
+                return;
+            }
+            MessageBox.Show("字典下载成功，共" + list.Count + "条");
+        }
+
+        private void btnQueryHISDirectory_Click(object sender, EventArgs e)
+        {
+            string rtnMsg;
+            if (queryHISDirectory(1, pgHISDirect.PageSize, out rtnMsg) != 0)
+            {
+                MessageBox.Show(rtnMsg);
+            }
+        }
+
+        private void pgHISDirect_PageChanged(object sender, int pageIndex, int count)
+        {
+            string rtnMsg;
+            if (queryHISDirectory(pageIndex, count, out rtnMsg) != 0)
+            {
+                MessageBox.Show(rtnMsg);
+            }
+        }
+
+        /// <summary>
+        /// 分页查询 HIS 目录及其医保对照（全部 / 已对照 / 未对照），结果同时存入 dtExport
+        /// </summary>
+        private int queryHISDirectory(int currentPage, int pageSize, out string rtnMsg)
+        {
+            JObject reqObj = new JObject()
+            {
+                {"currentPage", currentPage},
+                {"pageSize", pageSize},
+                {"directoryType", rbgDirecType_C.SelectedIndex + 1},
+                {"mapFlag", rbMaped.Checked ? 1 : rbNoMaped.Checked ? 2 : 0},
+                {"hisFilter", tbHISDirectoryFilter.Text},
+                {"insuFilter", uiTextBox1.Text}
+            };
+            JObject resObj = hIS.getHisDirectoryByPagination(reqObj);
+            if (JsonHelper.parseIrisRtnValue(resObj, out rtnMsg) != 0)
+            {
+                rtnMsg = "IRIS数据返回错误:" + rtnMsg;
+                return -1;
+            }
+            dtExport = resObj["result"]["rows"].ToObject<DataTable>();
+            pgHISDirect.TotalCount = int.Parse(resObj["result"]["total"].ToString());
+            pgHISDirect.PageSize = pageSize;
+            dgvHISDirectory.DataSource = dtExport;
+            return 0;
         }
     }
 }
