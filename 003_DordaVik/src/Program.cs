@@ -20,6 +20,9 @@ namespace DordaVik
             Form form;
             switch (module)
             {
+                case "Clearing":
+                    form = new Clearing();
+                    break;
                 default:
                     form = new BasicData();
                     break;

@@ -13,7 +13,17 @@ namespace Sunny.UI
     public class UISplitContainer : SplitContainer { }
     public class UIContextMenuStrip : ContextMenuStrip { }
     public class UIRadioButton : RadioButton { }
-    public class UIDatetimePicker : DateTimePicker { }
+    /// <summary>
+    /// 日期选择框，Text 为按 CustomFormat 格式化的日期
+    /// </summary>
+    public class UIDatetimePicker : DateTimePicker
+    {
+        public override string Text
+        {
+            get { return Value.ToString(string.IsNullOrEmpty(CustomFormat) ? "yyyy-MM-dd" : CustomFormat); }
+            set { base.Text = value; }
+        }
+    }
     public class UIComboBox : ComboBox { }
     public class UIRichTextBox : RichTextBox { }
     public class UIProcessBar : ProgressBar { }

@@ -14,5 +14,30 @@ namespace DordaVik.Business
         {
             return MIIrisServices.invokeIris("09010044", new JArray(reqObj), "分页查询HIS目录对照");
         }
+
+        /// <summary>
+        /// 查询一类医保字典
+        /// </summary>
+        public JObject getDictionary(string type)
+        {
+            JObject reqObj = new JObject() { { "currentPage", 1 }, { "pageSize", 1000 }, { "dicType", type }, { "directoryCode", "" }, { "directoryName", "" } };
+            return MIIrisServices.invokeIris("09010043", new JArray(reqObj), "查询医保字典");
+        }
+
+        /// <summary>
+        /// 月度清算汇总
+        /// </summary>
+        public JObject getClearingSummary(JObject reqObj)
+        {
+            return MIIrisServices.invokeIris("09010066", new JArray(reqObj), "查询清算汇总");
+        }
+
+        /// <summary>
+        /// 结算汇总行对应的 HIS 结算记录
+        /// </summary>
+        public JObject getHisSettlementRecords(JObject reqObj)
+        {
+            return MIIrisServices.invokeIris("09010062", new JArray(reqObj), "查询HIS结算记录");
+        }
     }
 }

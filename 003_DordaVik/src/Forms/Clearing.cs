@@ -10,7 +10,7 @@ using Sunny.UI;
 
 namespace DordaVik.Forms
 {
-    public class Clearing : Form
+    public partial class Clearing : Form
     {
         private UIDataGridView dgvClearingSum;
         private UIDatetimePicker dpED_2;
@@ -52,8 +52,8 @@ namespace DordaVik.Forms
             // the 3203 call.
             business.signIn(out rtn_service);
             var invoker = new InvokeHelper();
-            JObject ic_rtn = invoker.invokeCenterService("3203", json_send.ToString());
-            if (JsonHelper.parseCenterReturnJson(ic_rtn, out error) != 0)
+            JObject ic_rtn = invoker.invokeCenterService("3203", JsonHelper.setCenterInpar("3203", json_send.ToString()));
+            if (JsonHelper.parseCenterRtnValue(ic_rtn, out error) != 0)
             {
                 return -1;
             }
@@ -97,6 +97,165 @@ namespace DordaVik.Forms
             JObject rtn = invoker.invokeInsuService(jsons.ToString(), "插入清算记录");
             // If this insert fails, the center keeps the application but no local record exists.
             if (JsonHelper.parseIrisRtnValue(rtn, out error) != 0) return -1;
+            return 0;
+        }
+
+        private HisIrisServices hIS = new HisIrisServices();
+
+        public Clearing()
+        {
+            InitializeComponent();
+            // 接口下拉：设置中的接口及其医院
+            DataTable dtInterface = new DataTable();
+            dtInterface.Columns.Add("ID");
+            dtInterface.Columns.Add("HospitalDr");
+            dtInterface.Rows.Add(Global.inf.interfaceDr, Global.inf.hospitalDr);
+            cbxInterface.DisplayMember = "ID";
+            cbxInterface.DataSource = dtInterface;
+            bindDictionary(cbxInsuType, "insutype");
+            bindDictionary(cbxClrType, "clr_type");
+            bindDictionary(cbxClrType_O, "clr_type");
+            cbxValid.SelectedIndex = 0;
+            cbxValid_O.SelectedIndex = 0;
+            // 清算月份默认上月
+            DateTime month = DateTime.Today.AddDays(1 - DateTime.Today.Day).AddMonths(-1);
+            dpST_2.Value = month;
+            dpED_2.Value = month.AddMonths(1).AddMinutes(-1);
+            dpST.Value = month;
+            dpED.Value = month.AddMonths(1).AddSeconds(-1);
+            dpST_O.Value = DateTime.Today.AddDays(-1);
+            dpED_O.Value = DateTime.Today;
+        }
+
+        /// <summary>
+        /// 下拉框绑定 IRIS 中的医保字典，默认不选（全部）
+        /// </summary>
+        private void bindDictionary(UIComboBox cbx, string type)
+        {
+            JObject res = hIS.getDictionary(type);
+            DataTable dt = res["result"]?["rows"]?.ToObject<DataTable>() ?? new DataTable();
+            if (dt.Columns.Count == 0)
+            {
+                dt.Columns.Add("Code");
+                dt.Columns.Add("Descripts");
+            }
+            cbx.DisplayMember = "Descripts";
+            cbx.ValueMember = "Code";
+            cbx.DataSource = dt;
+            cbx.SelectedIndex = -1;
+        }
+
+        /// <summary>
+        /// 查询所选月份的清算汇总
+        /// </summary>
+        private void btnQueryClrSum_Click(object sender, EventArgs e)
+        {
+            string error;
+            JObject par = new JObject();
+            par.Add("HospitalDr", Global.inf.hospitalDr);
+            par.Add("InterfaceDr", Global.inf.interfaceDr);
+            par.Add("begndate", dpST_2.Value.ToString("yyyy-MM-dd 00:00:00"));
+            par.Add("enddate", dpED_2.Value.ToString("yyyy-MM-dd 23:59:59"));
+            JObject res = hIS.getClearingSummary(par);
+            if (JsonHelper.parseIrisRtnValue(res, out error) != 0)
+            {
+                MessageBox.Show("查询清算汇总失败：" + error);
+                return;
+            }
+            dgvClearingSum.DataSource = res["result"]["data"].ToObject<DataTable>();
+        }
+
+        /// <summary>
+        /// 对选中的清算汇总申请清算
+        /// </summary>
+        private void tsmClearing_Click(object sender, EventArgs e)
+        {
+            string error;
+            if (Clearing_Single(out error) != 0)
+            {
+                MessageBox.Show("清算申请失败：" + error);
+                return;
+            }
+            MessageBox.Show("清算申请成功");
+        }
+
+        /// <summary>
+        /// 3201 对账返回值：中心应答平（stmt_rslt 为 0）时返回 0，否则 error 为原因
+        /// </summary>
+        private int parseStatement(JObject rtn, out string error)
+        {
+            if (JsonHelper.parseCenterRtnValue(rtn, out error) != 0) return -1;
+            error = JsonHelper.getDestValue(rtn, "output.stmtinfo.stmt_rslt_dscr");
+            return JsonHelper.getDestValue(rtn, "output.stmtinfo.stmt_rslt") == "0" ? 0 : -1;
+        }
+
+        private static string rowValue(DataTable dt, int row, string column)
+        {
+            return dt.Columns.Contains(column) ? dt.Rows[row][column].ToString() : "";
+        }
+
+        /// <summary>
+        /// 对选中的异地结算记录做明细对账（3202）
+        /// </summary>
+        private int OthPlcCheck_Single(out string error)
+        {
+            DataTable dt = (DataTable)dgvOthCheck.DataSource;
+            int row = dgvOthCheck.CurrentRow.Index;
+            JObject data = new JObject();
+            data.Add("setl_id", rowValue(dt, row, "SettlementID"));
+            data.Add("setl_optins", rowValue(dt, row, "ClearingOrgan"));
+            data.Add("medfee_sumamt", rowValue(dt, row, "Sumamt"));
+            data.Add("fund_pay_sumamt", rowValue(dt, row, "FundPaySumamt"));
+            data.Add("acct_pay", rowValue(dt, row, "AccountPaySumamt"));
+            JObject input = new JObject();
+            input.Add("data", data);
+            JObject rtn = new InvokeHelper().invokeCenterService("3202", JsonHelper.setCenterInpar("3202", input));
+            return parseStatement(rtn, out error);
+        }
+
+        /// <summary>
+        /// 对选中的结算汇总行做对总账（3201）
+        /// </summary>
+        private int Check_Single(out string error)
+        {
+            DataTable dt = (DataTable)dgvSettlSummary.DataSource;
+            int row = dgvSettlSummary.CurrentRow.Index;
+            JObject data = new JObject();
+            data.Add("insutype", rowValue(dt, row, "insutype"));
+            data.Add("clr_type", rowValue(dt, row, "clr_type"));
+            data.Add("setl_optins", rowValue(dt, row, "setl_optins"));
+            data.Add("medfee_sumamt", rowValue(dt, row, "medfee_sumamt"));
+            data.Add("fund_pay_sumamt", rowValue(dt, row, "fund_pay_sumamt"));
+            data.Add("acct_pay", rowValue(dt, row, "acct_pay"));
+            data.Add("fixmedins_setl_cnt", rowValue(dt, row, "fixmedins_setl_cnt"));
+            data.Add("stmt_begndate", dpST.Value.ToString("yyyy-MM-dd"));
+            data.Add("stmt_enddate", dpED.Value.ToString("yyyy-MM-dd"));
+            JObject input = new JObject();
+            input.Add("data", data);
+            JObject rtn = new InvokeHelper().invokeCenterService("3201", JsonHelper.setCenterInpar("3201", input));
+            return parseStatement(rtn, out error);
+        }
+
+        /// <summary>
+        /// 查询选中汇总行的 HIS 结算记录
+        /// </summary>
+        private int queryHisSettlementInfo(out string error)
+        {
+            DataTable dt = (DataTable)dgvSettlSummary.DataSource;
+            int row = dgvSettlSummary.CurrentRow.Index;
+            DataTable dtInterface = (DataTable)cbxInterface.DataSource;
+            JObject par = new JObject();
+            par.Add("HospitalDr", dtInterface.Rows[cbxInterface.SelectedIndex]["HospitalDr"].ToString());
+            par.Add("begndate", dpST.Text);
+            par.Add("enddate", dpED.Text);
+            string[] columns = { "Interface_Dr", "insutype", "clr_type", "setl_optins", "BillType" };
+            foreach (string column in columns)
+            {
+                if (dt.Columns.Contains(column)) par.Add(column, dt.Rows[row][column].ToString());
+            }
+            JObject res = hIS.getHisSettlementRecords(par);
+            if (JsonHelper.parseIrisRtnValue(res, out error) != 0) return -1;
+            dgvHisSettlRec.DataSource = res["result"]["data"].ToObject<DataTable>();
             return 0;
         }
     }
