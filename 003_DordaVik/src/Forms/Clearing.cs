@@ -180,10 +180,13 @@ namespace DordaVik.Forms
         }
 
         /// <summary>
-        /// 3201 对账返回值：中心应答平（stmt_rslt 为 0）时返回 0，否则 error 为原因
+        /// 发送对账交易（3201 / 3202）：中心应答平（stmt_rslt 为 0）时返回 0，否则 error 为原因
         /// </summary>
-        private int parseStatement(JObject rtn, out string error)
+        private int checkStatement(string funNO, JObject data, out string error)
         {
+            JObject input = new JObject();
+            input.Add("data", data);
+            JObject rtn = new InvokeHelper().invokeCenterService(funNO, JsonHelper.setCenterInpar(funNO, input));
             if (JsonHelper.parseCenterRtnValue(rtn, out error) != 0) return -1;
             error = JsonHelper.getDestValue(rtn, "output.stmtinfo.stmt_rslt_dscr");
             return JsonHelper.getDestValue(rtn, "output.stmtinfo.stmt_rslt") == "0" ? 0 : -1;
@@ -207,10 +210,7 @@ namespace DordaVik.Forms
             data.Add("medfee_sumamt", rowValue(dt, row, "Sumamt"));
             data.Add("fund_pay_sumamt", rowValue(dt, row, "FundPaySumamt"));
             data.Add("acct_pay", rowValue(dt, row, "AccountPaySumamt"));
-            JObject input = new JObject();
-            input.Add("data", data);
-            JObject rtn = new InvokeHelper().invokeCenterService("3202", JsonHelper.setCenterInpar("3202", input));
-            return parseStatement(rtn, out error);
+            return checkStatement("3202", data, out error);
         }
 
         /// <summary>
@@ -230,10 +230,7 @@ namespace DordaVik.Forms
             data.Add("fixmedins_setl_cnt", rowValue(dt, row, "fixmedins_setl_cnt"));
             data.Add("stmt_begndate", dpST.Value.ToString("yyyy-MM-dd"));
             data.Add("stmt_enddate", dpED.Value.ToString("yyyy-MM-dd"));
-            JObject input = new JObject();
-            input.Add("data", data);
-            JObject rtn = new InvokeHelper().invokeCenterService("3201", JsonHelper.setCenterInpar("3201", input));
-            return parseStatement(rtn, out error);
+            return checkStatement("3201", data, out error);
         }
 
         /// <summary>
