@@ -420,11 +420,7 @@ namespace DordaVik.Forms
 
         private void btnQueryHISDirectory_Click(object sender, EventArgs e)
         {
-            string rtnMsg;
-            if (queryHISDirectory(1, pgHISDirect.PageSize, out rtnMsg) != 0)
-            {
-                MessageBox.Show(rtnMsg);
-            }
+            pgHISDirect_PageChanged(sender, 1, pgHISDirect.PageSize);
         }
 
         private void pgHISDirect_PageChanged(object sender, int pageIndex, int count)
