@@ -1,5 +1,5 @@
 #!/bin/bash
-# 启动程序：bash start.sh [Clearing|HandleException]；先启动两个替身服务，程序退出时停止
+# 启动程序：bash start.sh [BasicData|Clearing|HandleException ...]；先启动两个替身服务，依次打开所给窗口，全部退出后停止
 set -e
 cd "$(dirname "$0")"
 source ./servers.sh
@@ -8,5 +8,7 @@ start_servers tests/seed.sql
 trap stop_servers EXIT
 cd bin/Debug/net48
 mkdir -p D:
-if [ -n "$DISPLAY" ]; then MONO_IOMAP=all mono DordaVik.exe "$@"
-else MONO_IOMAP=all xvfb-run -a -s "-screen 0 1280x800x24" mono DordaVik.exe "$@"; fi
+for module in "${@:-BasicData}"; do
+  if [ -n "$DISPLAY" ]; then MONO_IOMAP=all mono DordaVik.exe "$module"
+  else MONO_IOMAP=all xvfb-run -a -s "-screen 0 1280x800x24" mono DordaVik.exe "$module"; fi
+done

@@ -23,6 +23,9 @@ namespace DordaVik
                 case "Clearing":
                     form = new Clearing();
                     break;
+                case "HandleException":
+                    form = new HandleException();
+                    break;
                 default:
                     form = new BasicData();
                     break;

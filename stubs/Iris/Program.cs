@@ -74,7 +74,7 @@ JObject Handle(JObject req)
                 + " AND (i.itemCode LIKE '%'||@hisFilter||'%' OR i.itemDesc LIKE '%'||@hisFilter||'%')"
                 + " AND (ifnull(m.InsuCode,'') LIKE '%'||@insuFilter||'%' OR ifnull(m.InsuName,'') LIKE '%'||@insuFilter||'%')");
         case "09010046":
-            return Ok("result", new JObject { ["data"] = Query("SELECT SignNo, OperatorNO, SignTime, MAC, IP FROM SignIn ORDER BY ID DESC", new JObject()) });
+            return Ok("result", new JObject { ["data"] = Query("SELECT SignNo, OperatorNO, SignTime, MAC, IP FROM SignIn WHERE HospitalDr=@HospitalDr AND InterfaceDr=@InterfaceDr ORDER BY ID DESC", p) });
         case "09010059":
         case "09010061":
             string sql = (string)p["sqlStr"];

@@ -1,4 +1,5 @@
 using Newtonsoft.Json.Linq;
+using DordaVik.Variables;
 
 namespace DordaVik.Business
 {
@@ -38,6 +39,15 @@ namespace DordaVik.Business
         public JObject getHisSettlementRecords(JObject reqObj)
         {
             return MIIrisServices.invokeIris("09010062", new JArray(reqObj), "查询HIS结算记录");
+        }
+
+        /// <summary>
+        /// 本院本接口的签到记录，新的在前
+        /// </summary>
+        public JObject getSignInList()
+        {
+            JObject reqObj = new JObject() { { "HospitalDr", Global.inf.hospitalDr }, { "InterfaceDr", Global.inf.interfaceDr } };
+            return MIIrisServices.invokeIris("09010046", new JArray(reqObj), "查询签到记录");
         }
     }
 }

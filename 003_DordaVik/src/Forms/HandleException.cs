@@ -3,6 +3,7 @@ using System.Windows.Forms;
 using System.Data;
 using Newtonsoft.Json.Linq;
 using DordaVik.Helper;
+using DordaVik.Business;
 using Newtonsoft.Json;
 
 namespace DordaVik.Forms
@@ -12,6 +13,22 @@ namespace DordaVik.Forms
     /// </summary>
     public partial class HandleException : Form
     {
+        private InvokeHelper invoker = new InvokeHelper();
+
+        public HandleException()
+        {
+            InitializeComponent();
+            // 签到记录列表（IRIS）
+            string errMsg;
+            JObject res = new HisIrisServices().getSignInList();
+            if (JsonHelper.parseIrisRtnValue(res, out errMsg) != 0)
+            {
+                MessageBox.Show("查询签到记录失败：" + errMsg);
+                return;
+            }
+            dgvSignQuery.DataSource = res["result"]["data"].ToObject<DataTable>();
+        }
+
         /// <summary>
         /// 医保签退
         /// </summary>
