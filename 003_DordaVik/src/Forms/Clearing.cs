@@ -112,9 +112,8 @@ namespace DordaVik.Forms
             dtInterface.Rows.Add(Global.inf.interfaceDr, Global.inf.hospitalDr);
             cbxInterface.DisplayMember = "ID";
             cbxInterface.DataSource = dtInterface;
-            bindDictionary(cbxInsuType, "insutype");
-            bindDictionary(cbxClrType, "clr_type");
-            bindDictionary(cbxClrType_O, "clr_type");
+            bindDictionary("insutype", cbxInsuType);
+            bindDictionary("clr_type", cbxClrType, cbxClrType_O);
             cbxValid.SelectedIndex = 0;
             cbxValid_O.SelectedIndex = 0;
             // 清算月份默认上月
@@ -128,9 +127,9 @@ namespace DordaVik.Forms
         }
 
         /// <summary>
-        /// 下拉框绑定 IRIS 中的医保字典，默认不选（全部）
+        /// 下拉框绑定 IRIS 中的一类医保字典（只查一次，各下拉框各用一份以免共用选中项），默认不选（全部）
         /// </summary>
-        private void bindDictionary(UIComboBox cbx, string type)
+        private void bindDictionary(string type, params UIComboBox[] cbxs)
         {
             JObject res = hIS.getDictionary(type);
             DataTable dt = res["result"]?["rows"]?.ToObject<DataTable>() ?? new DataTable();
@@ -139,10 +138,13 @@ namespace DordaVik.Forms
                 dt.Columns.Add("Code");
                 dt.Columns.Add("Descripts");
             }
-            cbx.DisplayMember = "Descripts";
-            cbx.ValueMember = "Code";
-            cbx.DataSource = dt;
-            cbx.SelectedIndex = -1;
+            foreach (UIComboBox cbx in cbxs)
+            {
+                cbx.DisplayMember = "Descripts";
+                cbx.ValueMember = "Code";
+                cbx.DataSource = dt.Copy();
+                cbx.SelectedIndex = -1;
+            }
         }
 
         /// <summary>
