@@ -67,11 +67,12 @@ namespace DordaVik.Tests
             var form = Open();
             Assert.Empty(UI.Call(form, "btnQueryClrSum_Click"));
             var sum = Grid(form, "dgvClearingSum");
-            int row = sum.Rows.IndexOf(sum.Rows.Cast<DataRow>().Single(r => r["clr_type"].ToString() == "21"));
-            Assert.Equal(7100.0, (double)sum.Rows[row]["med_sumfee"]);
+            int row = sum.Rows.IndexOf(sum.Rows.Cast<DataRow>().Single(r => r["clr_type"].ToString() == "11"));
+            Assert.Equal(420.5, (double)sum.Rows[row]["med_sumfee"]);
+            Assert.Equal(2L, (long)sum.Rows[row]["psntime"]);
             Select(form, "dgvClearingSum", row);
             Assert.Equal(new[] { "清算申请成功" }, UI.Call(form, "tsmClearing_Click"));
-            Assert.StartsWith("CLR202611", UI.Iris("SELECT ApplyID FROM ClearingRecord WHERE ClrType='21'")[0]["ApplyID"].ToString());
+            Assert.StartsWith("CLR202611", UI.Iris("SELECT ApplyID FROM ClearingRecord WHERE ClrType='11' AND Sumamt='420.5'")[0]["ApplyID"].ToString());
             Assert.NotEmpty(UI.Iris("SELECT * FROM SignIn WHERE SignNo='" + Global.inf.sign_no + "'"));
             Assert.Equal(new[] { "清算申请失败：该月此清算类别已申请清算:202611" }, UI.Call(form, "tsmClearing_Click"));
         }

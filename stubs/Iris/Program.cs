@@ -90,7 +90,7 @@ JObject Handle(JObject req)
             return Ok("result", new JObject { ["data"] = Query("SELECT ClearingType AS clr_type, ClearingWay AS clr_way, SUM(BillType*Sumamt) AS med_sumfee,"
                 + " SUM(BillType*Sumamt) AS medfee_sumamt, SUM(BillType*FundPaySumamt) AS fund_appy_sum, SUM(BillType*AccountPaySumamt) AS acct_pay,"
                 + " SUM(BillType*PersonCashPay) AS cash_payamt, COUNT(DISTINCT psn_no) AS psntime FROM BS_MedInsuSettlement"
-                + " WHERE Hospital_Dr=@HospitalDr AND Interface_Dr=@InterfaceDr AND OccurTime>=@begndate AND OccurTime<=@enddate AND ValidFlag<>0"
+                + " WHERE Hospital_Dr=@HospitalDr AND Interface_Dr=@InterfaceDr AND OccurTime>=@begndate AND OccurTime<=@enddate AND ValidFlag<>0 AND ReversalFlag<>1"
                 + " GROUP BY ClearingType, ClearingWay", p) });
     }
     return Error("未知服务号:" + code);
