@@ -222,5 +222,16 @@ namespace DordaVik.Tests
             Assert.Equal(new[] { 100, 100, 50 }, sizes);
             Assert.Equal(250L, (long)UI.Iris("SELECT COUNT(*) AS n FROM MI_Directory WHERE Code LIKE 'TB%'")[0]["n"]);
         }
+
+        [Fact]
+        public void MappingTabShowsEveryControlOfBothHalvesAtWindowSize()
+        {
+            var form = UI.New<BasicData>();
+            UI.Messages(() => { form.Show(); ((TabControl)UI.Get(form, "tabControl1")).SelectedIndex = 1; });
+            Assert.Equal(560, ((SplitContainer)UI.Get(form, "uiSplitContainer1")).SplitterDistance);
+            foreach (var panel in new[] { "panel3", "panel4" }.Select(n => (Panel)UI.Get(form, n)))
+                Assert.All(panel.Controls.Cast<Control>(), c => Assert.True(c.Right <= panel.ClientSize.Width, c.Name + c.Text));
+            form.Close();
+        }
     }
 }

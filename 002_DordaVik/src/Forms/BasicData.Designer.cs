@@ -91,6 +91,7 @@ namespace DordaVik.Forms
             this.tabPage1.Controls.Add(this.panel7);
             this.tabPage1.Controls.Add(this.panel1);
             this.tabPage2.Text = "目录对照";
+            this.tabPage2.Size = new Size(1193, 697);
             this.tabPage2.Controls.Add(this.uiSplitContainer1);
             this.tabPage2.Controls.Add(this.uiPanel3);
             // 
