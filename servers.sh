@@ -2,7 +2,7 @@
 # 安装运行所需软件包、构建并启停 IRIS 与医保中心替身；由 test.sh 与 start.sh 引用
 ROOT="$(cd "$(dirname "${BASH_SOURCE[0]}")" && pwd)"
 if ! command -v mono >/dev/null || ! command -v xvfb-run >/dev/null || ! command -v xdg-open >/dev/null || ! command -v gcc >/dev/null || ! fc-list :lang=zh 2>/dev/null | grep -q .; then
-  apt-get update -qq && DEBIAN_FRONTEND=noninteractive apt-get install -y -qq mono-devel xvfb xauth xdg-utils gcc fonts-wqy-microhei >/dev/null
+  apt-get update -qq && DEBIAN_FRONTEND=noninteractive apt-get install -y -qq mono-devel xvfb xauth xdg-utils gcc fontconfig fonts-wqy-microhei >/dev/null
 fi
 ini() { sed -n "/^\[$1\]/,/^\[/p" "$ROOT/Config.ini" | sed -n "s/^$2=//p" | tr -d '\r'; }
 
