@@ -53,5 +53,19 @@ namespace DordaVik.Tests
             Assert.Equal(new[] { "B" }, ini.getAllSectionName());
             Assert.Equal("", ini.ReadValue("A", "k"));
         }
+
+        [Fact]
+        public void LogWritesIntoAMissingFolderGivenWithoutBackslash()
+        {
+            if (Directory.Exists("dordavik-log")) Directory.Delete("dordavik-log", true);
+            new Log("dordavik-log", "t.log").Write("一行");
+            Assert.Equal(new[] { "一行" }, File.ReadAllLines(Path.Combine("dordavik-log", "t.log")));
+        }
+
+        [Fact]
+        public void HmacOfChineseKeysDiffers()
+        {
+            Assert.NotEqual(Encrypt.HMACSHA1Text("医保", "密钥"), Encrypt.HMACSHA1Text("医保", "钥匙"));
+        }
     }
 }

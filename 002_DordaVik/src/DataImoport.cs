@@ -87,7 +87,7 @@ namespace DordaVik
                             // A failed batch is counted and its message kept, and the import goes
                             // on with the next batch rather than stopping.
                             errorCode += 1;
-                            errorMessage = "\r\n" + errorMessage + applyResults["errorMessage"].ToString();
+                            errorMessage = errorMessage + "\r\n" + applyResults["errorMessage"].ToString();
                         }
                         dataList = new JArray();
                     }
@@ -102,7 +102,7 @@ namespace DordaVik
                         if (applyResults["errorCode"].ToString() != "0")
                         {
                             errorCode += 1;
-                            errorMessage = "\r\n" + errorMessage + applyResults["errorMessage"].ToString();
+                            errorMessage = errorMessage + "\r\n" + applyResults["errorMessage"].ToString();
                         }
                         dataList = new JArray();
                     }
@@ -183,7 +183,7 @@ namespace DordaVik
                         if (DictionaryDataDetailRes["errorCode"].ToString() != "0")
                         {
                             errorCode += 1;
-                            errorMessage = "\r\n" + errorMessage + DictionaryDataDetailRes["errorMessage"].ToString();
+                            errorMessage = errorMessage + "\r\n" + DictionaryDataDetailRes["errorMessage"].ToString();
                         }
 
                         nijajaList = new JArray();
@@ -194,7 +194,7 @@ namespace DordaVik
                         if (DictionaryDataDetailRes["errorCode"].ToString() != "0")
                         {
                             errorCode += 1;
-                            errorMessage = "\r\n" + errorMessage + DictionaryDataDetailRes["errorMessage"].ToString();
+                            errorMessage = errorMessage + "\r\n" + DictionaryDataDetailRes["errorMessage"].ToString();
                         }
 
                         nijajaList = new JArray();

@@ -42,14 +42,14 @@ namespace DordaVik.Common
             //Key可以使任意字符连续Ascii字符 如#¥%……&*中文即可，双方只要一致即可
             string str1Key = EncryptKey;
 
-            //声明一个ASCII编码的对象
-            ASCIIEncoding ae = new ASCIIEncoding();            
-            //将接密钥转换为ASCII码
+            //声明一个UTF-8编码的对象，中文等非ASCII字符不会变成'?'
+            Encoding ae = Encoding.UTF8;
+            //将接密钥转换为UTF-8编码
             byte[] byteStr1Key = ae.GetBytes(str1Key);            
             //用密钥创建HMACSHA1对象
             HMACSHA1 MyHMACSHA1 = new HMACSHA1(byteStr1Key);
 
-            //按照ASCII码对传入字符串编码
+            //按照UTF-8对传入字符串编码
             byte[] byteText = ae.GetBytes(str1);
             //对签名处理
             byte[] byteStr2 = MyHMACSHA1.ComputeHash(byteText);

@@ -43,9 +43,9 @@ namespace DordaVik.Common
                 }
                 else
                 {//判断目标路径所在的根目录是否存在  不存在则不创建
-                    // A path with no backslash makes LastIndexOf return -1 and Substring throw
-                    // ArgumentOutOfRangeException.
-                    if (!Directory.Exists(path.Substring(0, path.LastIndexOf("\\")))) //判断子目录
+                    // A path with no backslash lies in the current folder, which exists, so it is
+                    // created there.
+                    if (path.LastIndexOf("\\") >= 0 && !Directory.Exists(path.Substring(0, path.LastIndexOf("\\")))) //判断子目录
                     {
                         // Only one level is created: if the parent folder is missing, it returns
                         // false rather than building the whole tree.
@@ -74,8 +74,7 @@ namespace DordaVik.Common
         {
             try
             {
-                // Errors, including a path with no backslash, are swallowed by the empty catch, so
-                // the file may silently not be created.
+                // Errors, including a path with no backslash, reach the caller as in CreateFolder.
                 if (CreateFolder(path.Substring(0, path.LastIndexOf("\\"))))
                 {
                     if (!File.Exists(path))
@@ -87,7 +86,7 @@ namespace DordaVik.Common
             }
             catch (Exception)
             {
-
+                throw;
             }
         }
         /// <summary>

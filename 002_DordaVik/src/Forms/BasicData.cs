@@ -198,6 +198,7 @@ namespace DordaVik.Forms
                 {
                     MessageBox.Show("未查询到数据");
                     dataGridView.DataSource = null;
+                    pagination.TotalCount = 0;
                     return;
                 }
 
