@@ -136,10 +136,19 @@ namespace DordaVik.Tests
         {
             var form = MappedDrugs();
             Assert.Equal(new[] { "目录对照关系上传成功！" }, UI.Call(form, "ToolStripMenuItem_Upload_Click"));
+            var dates = UI.Iris("SELECT json_extract(inParam,'$.input.data.begndate') AS b, json_extract(inParam,'$.input.data.enddate') AS e FROM CenterLog WHERE json_extract(inParam,'$.infno')='3301' ORDER BY ID DESC LIMIT 1")[0];
+            Assert.Equal(DateTime.Now.ToString("yyyy-MM-dd") + "|", dates["b"] + "|" + dates["e"]);
             Assert.Equal(new[] { "目录对照撤销成功！" }, UI.Call(form, "ToolStripMenuItem_CancelUpload_Click"));
             Assert.Equal(new[] { "目录对照撤销失败：对照关系不存在:Y001-XA01AAA001A001010100001" }, UI.Call(form, "ToolStripMenuItem_CancelUpload_Click"));
             var log = UI.Iris("SELECT outParam FROM CenterLog WHERE json_extract(inParam,'$.infno')='3302' ORDER BY ID DESC LIMIT 1");
             Assert.Contains("对照关系不存在", log[0]["outParam"].ToString());
+
+            // 按 HIS 编码倒序排序后，第一行是 Y003
+            var dgv = (DataGridView)UI.Get(form, "dgvHISDirectory");
+            dgv.Sort(dgv.Columns["itemCode"], System.ComponentModel.ListSortDirection.Descending);
+            dgv.CurrentCell = dgv.Rows[0].Cells[0];
+            Assert.Equal(new[] { "目录对照关系上传失败：医保目录编码不存在:XA99ZZZ999A009999999999" }, UI.Call(form, "ToolStripMenuItem_Upload_Click"));
+            Assert.Equal(new[] { "目录对照撤销失败：对照关系不存在:Y003-XA99ZZZ999A009999999999" }, UI.Call(form, "ToolStripMenuItem_CancelUpload_Click"));
         }
 
         [Fact]
@@ -206,6 +215,32 @@ namespace DordaVik.Tests
             string err;
             Assert.Equal(-1, tools.ExtractFile(@"Download\none.zip", @"Download\none", out err));
             Assert.Equal("原始文件不存在", err);
+            // 下载失败后文件已关闭，可独占打开
+            File.Open(Path.Combine(Global.curEvt.path, "Download", "NOFILE.zip"), FileMode.Open, FileAccess.ReadWrite, FileShare.None).Close();
+            fileIn["fsDownloadIn"]["filename"] = "DLLFILE.zip";
+            Assert.Equal("-100", new InvokeHelper().DownloadCenterFileByDll(JsonHelper.setCenterInpar("9102", fileIn).ToString())["errorCode"].ToString());
+            File.Open(Path.Combine(Global.curEvt.path, "Download", "DLLFILE.zip"), FileMode.Open, FileAccess.ReadWrite, FileShare.None).Close();
+        }
+
+        [Fact]
+        public void UnreachableCentreIsReportedWithItsCause()
+        {
+            var form = UI.New<BasicData>();
+            UI.Messages(() => ((UIRadioButtonGroup)UI.Get(form, "rbgDirecType")).SelectedIndex = 0);
+            string url = Global.inf.centerURL;
+            Global.inf.centerURL = "http://127.0.0.1:1/";
+            try
+            {
+                Assert.Equal(new[] { "目录下载失败：医保动态库业务调用失败invokeBusiessByDLL:无法连接医保中心:http://127.0.0.1:1/" }, UI.Call(form, "btnDownload_Click"));
+                var invoker = new InvokeHelper();
+                Assert.Contains("无法连接医保中心", invoker.invokeCenterService("9001", JsonHelper.setCenterInpar("9001", "{}").ToString())["err_msg"].ToString());
+                var fileIn = new JObject { { "fsDownloadIn", new JObject { { "file_qury_no", "X" }, { "filename", "X.zip" } } } };
+                Assert.Equal("连接服务器失败!", invoker.DownloadCenterFile(JsonHelper.setCenterInpar("9102", fileIn).ToString())["errorMessage"].ToString());
+            }
+            finally
+            {
+                Global.inf.centerURL = url;
+            }
         }
 
         [Fact]

@@ -81,6 +81,7 @@ namespace DordaVik.Tests
         public void Job13And14_QueriesOffsiteSettlementsAndReconcilesThem()
         {
             var form = Open();
+            Assert.Equal(new[] { "请先查询结算信息！" }, UI.Call(form, "uiButton2_Click"));
             UI.Call(form, "uiButton3_Click");
             var rows = Grid(form, "dgvOthCheck");
             Assert.Equal(new[] { "S0005", "S0006" }, rows.Rows.Cast<DataRow>().Select(r => r["SettlementID"].ToString()));
@@ -107,11 +108,17 @@ namespace DordaVik.Tests
             Select(form2, "dgvSettlSummary", row);
             Assert.Empty(UI.Call(form2, "dgvSettlSummary_CellDoubleClick", null, null));
             Assert.Equal(new[] { "S0001", "S0002", "S0007", "S0007R" }, Grid(form2, "dgvHisSettlRec").Rows.Cast<DataRow>().Select(r => r["SettlementID"].ToString()));
+            // 不分组时汇总为一行；接口下拉为空时不按接口过滤
+            var form3 = Summary();
+            ((ComboBox)UI.Get(form3, "cbxInterface")).SelectedIndex = -1;
+            Assert.Single(UI.Call(form3, "Btn_Query_Click"));
+            Assert.Equal(4L, (long)Grid(form3, "dgvSettlSummary").Rows.Cast<DataRow>().Single()["fixmedins_setl_cnt"]);
         }
 
         [Fact]
         public void Job17_ReconcilesEverySummaryRowListingTheUnbalancedOne()
         {
+            Assert.Equal(new[] { "请先查询结算信息！" }, UI.Call(Open(), "tsmCheck_Batch_Click"));
             var form = Summary(1, 2, 3);
             var msg = UI.Call(form, "tsmCheck_Batch_Click").Single();
             Assert.StartsWith("【清算机构：530100，清算类别：21】对账失败：医疗费总额 中心7000.00 医院7100", msg);

@@ -53,6 +53,10 @@ namespace DordaVik.Tests
 
             text.Text = "{\"code\":\"09010032\",\"params\":[{\"feedetl_sn\":\"T21X\",\"cnt\":2}]}";
             Assert.Equal(new[] { "明细不存在:T21X" }, UI.Call(form, "uiButton6_Click"));
+            text.Text = "[]";
+            Assert.StartsWith("入参JSON格式错误：", UI.Call(form, "uiButton7_Click").Single());
+            text.Text = "";
+            Assert.StartsWith("入参JSON格式错误：", UI.Call(form, "uiButton6_Click").Single());
         }
 
         [Fact]

@@ -57,7 +57,7 @@ namespace DordaVik.Forms
             string rtnMsg = "";
 
             string pakage_id = "";
-            int selectedRowIndex = dgvHISDirectory.CurrentRow.Index;
+            int selectedRowIndex = ((DataTable)dgvHISDirectory.DataSource).Rows.IndexOf(((DataRowView)dgvHISDirectory.CurrentRow.DataBoundItem).Row);
             DataTable dt = (DataTable)dgvHISDirectory.DataSource;
             // SelectedIndex 0, 1 and 2 become 1, 2 and 3, which map to the list types 101, 201 and
             // 301. Any other index leaves the type as an empty string and sends it unchanged.
@@ -75,21 +75,22 @@ namespace DordaVik.Forms
                 pakage_id = "301";//材料字典类型
             }
 
-            // The grid's current row index is used directly as an index into the DataTable. This
-            // relies on the grid showing the table rows in the same order as the table.
+            // The index is that of the current row's own record in the DataTable, so it holds
+            // after the grid is sorted.
             string code = dt.Rows[selectedRowIndex]["InsuCode"].ToString();
             string name = dt.Rows[selectedRowIndex]["InsuName"].ToString();
             string id = dt.Rows[selectedRowIndex]["itemCode"].ToString();
             string desc = dt.Rows[selectedRowIndex]["itemDesc"].ToString();
-            // Today's date in yyyy-MM-dd form is sent as the enddate value.
+            // Today's date in yyyy-MM-dd form is sent as the begndate value; enddate is left empty,
+            // so the mapping has no end.
             string begndate = DateTime.Now.ToString("yyyy-MM-dd");
             JObject dataRow = new JObject();
             dataRow.Add("fixmedins_hilist_id", id);
             dataRow.Add("fixmedins_hilist_name", desc);
             dataRow.Add("list_type", pakage_id);
             dataRow.Add("med_list_codg", code);   //医保药品目录编码
-            dataRow.Add("begndate", "2022-10-01");
-            dataRow.Add("enddate", begndate);
+            dataRow.Add("begndate", begndate);
+            dataRow.Add("enddate", "");
             dataRow.Add("aprvno", "");
             dataRow.Add("dosform", "");
             dataRow.Add("exct_cont", "");
@@ -134,7 +135,7 @@ namespace DordaVik.Forms
 
             string list_type = "";
             DataTable dt = (DataTable)dgvHISDirectory.DataSource;
-            int selectedRowIndex = dgvHISDirectory.CurrentRow.Index;//所选中的rowIndex
+            int selectedRowIndex = dt.Rows.IndexOf(((DataRowView)dgvHISDirectory.CurrentRow.DataBoundItem).Row);//所选中的rowIndex
             string insuCode = dt.Rows[selectedRowIndex]["InsuCode"].ToString();
             string hisCode = dt.Rows[selectedRowIndex]["HisCode"].ToString();
             int direct_type_row_index = this.rbgDirecType_C.SelectedIndex + 1;//所选中的目录对照资料类型rowIndex
@@ -224,8 +225,8 @@ namespace DordaVik.Forms
                 dataRow.Add("fixmedins_hilist_name", desc);
                 dataRow.Add("list_type", pakage_id);
                 dataRow.Add("med_list_codg", code);   //医保药品目录编码
-                dataRow.Add("begndate", "2022-10-01");
-                dataRow.Add("enddate", begndate);
+                dataRow.Add("begndate", begndate);
+                dataRow.Add("enddate", "");
                 dataRow.Add("aprvno", "");
                 dataRow.Add("dosform", "");
                 dataRow.Add("exct_cont", "");

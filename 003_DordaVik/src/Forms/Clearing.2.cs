@@ -128,6 +128,11 @@ namespace DordaVik.Forms
         private void uiButton2_Click(object sender, EventArgs e)
         {
             DataTable dtSettl = (DataTable)dgvOthCheck.DataSource;
+            if (dtSettl == null)
+            {
+                MessageBox.Show("请先查询结算信息！");
+                return;
+            }
             string strErr = "";
             int errCount = 0;        // 自定义计数器，统计对账出错人员数量
             for (int i = 0; i < dtSettl.Rows.Count; i++)
@@ -221,7 +226,7 @@ namespace DordaVik.Forms
                 sqlStr += ",BillType";
                 groupStr += " BillType,";
             }
-            sqlStr += " FROM BS_MedInsuSettlement WHERE Hospital_Dr=" + dtInterface.Rows[idx]["HospitalDr"].ToString();
+            sqlStr += " FROM BS_MedInsuSettlement WHERE Hospital_Dr=" + dtInterface.Rows[Math.Max(idx, 0)]["HospitalDr"].ToString();
             sqlStr += " and OccurTime>'" + dpST.Text + "'";
             sqlStr += " and OccurTime<'" + dpED.Text + "'";
             if (cbxInterface.Text != "")
@@ -260,7 +265,7 @@ namespace DordaVik.Forms
                 sqlStr += " and ReversalFlag =1 ";
             else
                 sqlStr += " and ReversalFlag <>1 ";
-            groupStr = groupStr.Remove(groupStr.Length - 1, 1);
+            groupStr = groupStr.EndsWith(",") ? groupStr.Remove(groupStr.Length - 1, 1) : "";
             sqlStr += groupStr;
 
             JObject para = new JObject();
@@ -315,6 +320,11 @@ namespace DordaVik.Forms
         private void tsmCheck_Batch_Click(object sender, EventArgs e)
         {
             DataTable dtSettl = (DataTable)dgvSettlSummary.DataSource;
+            if (dtSettl == null)
+            {
+                MessageBox.Show("请先查询结算信息！");
+                return;
+            }
             string strMsgWaitDes = "";
             int errCount = 0;        // 自定义计数器，统计对账出错数量
             for (int i = 0; i < dtSettl.Rows.Count; i++)

@@ -70,9 +70,8 @@ namespace DordaVik.Forms
             json_ins.Add("ClearYearMonth", dpST_2.Value.ToString("yyyyMM"));
             json_ins.Add("PersonTime", dt_1.Rows[inRow]["psntime"].ToString());
             json_ins.Add("Sumamt", dt_1.Rows[inRow]["med_sumfee"].ToString());
-            // Both the total and the accepted amount take med_sumfee, so the two are always equal
-            // in the stored record.
-            json_ins.Add("MedAcceptSumamt", dt_1.Rows[inRow]["med_sumfee"].ToString());
+            // The accepted amount takes medfee_sumamt, the value sent to the center.
+            json_ins.Add("MedAcceptSumamt", dt_1.Rows[inRow]["medfee_sumamt"].ToString());
             json_ins.Add("FundPay", dt_1.Rows[inRow]["fund_appy_sum"].ToString());
             json_ins.Add("CashPay", dt_1.Rows[inRow]["cash_payamt"].ToString());
             json_ins.Add("AccountPay", dt_1.Rows[inRow]["acct_pay"].ToString());
@@ -244,7 +243,7 @@ namespace DordaVik.Forms
             int row = dgvSettlSummary.CurrentRow.Index;
             DataTable dtInterface = (DataTable)cbxInterface.DataSource;
             JObject par = new JObject();
-            par.Add("HospitalDr", dtInterface.Rows[cbxInterface.SelectedIndex]["HospitalDr"].ToString());
+            par.Add("HospitalDr", dtInterface.Rows[Math.Max(cbxInterface.SelectedIndex, 0)]["HospitalDr"].ToString());
             par.Add("begndate", dpST.Text);
             par.Add("enddate", dpED.Text);
             string[] columns = { "Interface_Dr", "insutype", "clr_type", "setl_optins", "BillType" };

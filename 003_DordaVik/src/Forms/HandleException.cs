@@ -87,9 +87,18 @@ namespace DordaVik.Forms
             string errMsg; //错误信息
             //入参字符串转json
             string paramJson = rtb_InParam.Text;
-            // Text that is not valid JSON, or is a JSON array, throws here, and nothing in this
-            // handler catches it.
-            JObject jsinput = (JObject)JsonConvert.DeserializeObject(paramJson);
+            // Text that is not a JSON object, an array or empty text included, is reported and
+            // nothing is sent.
+            JObject jsinput;
+            try
+            {
+                jsinput = JObject.Parse(paramJson);
+            }
+            catch (JsonReaderException ex)
+            {
+                MessageBox.Show("入参JSON格式错误：" + ex.Message);
+                return;
+            }
 
             //将入参加入数组；插入接口接受数组格式入参
             JArray jaInput = new JArray();
@@ -110,7 +119,16 @@ namespace DordaVik.Forms
             string errMsg; //错误信息
             //入参字符串转json
             string paramJson = rtb_InParam.Text;
-            JObject jsinput = (JObject)JsonConvert.DeserializeObject(paramJson);
+            JObject jsinput;
+            try
+            {
+                jsinput = JObject.Parse(paramJson);
+            }
+            catch (JsonReaderException ex)
+            {
+                MessageBox.Show("入参JSON格式错误：" + ex.Message);
+                return;
+            }
             //将入参加入数组；更新接口接受数组格式入参
             JArray jaInput = new JArray();
             jaInput.Add(jsinput);

@@ -182,6 +182,7 @@ namespace DordaVik.Helper
                 catch (WebException e)
                 {
                     response = e.Response as HttpWebResponse;
+                    response?.Close();
                     return JsonHelper.setExceptionJson(-99, "centerServeiceInvok中获得响应流异常", e.Message);
                 }
                
@@ -259,6 +260,12 @@ namespace DordaVik.Helper
                     if (retInt == 0)
                     {
                         retInt = invokeBusiessByDLL(((JObject)data).ToString(), ref pOutString, ref errMsg);
+                        if (retInt != 0 && pOutString == "")
+                        {
+                            job.Add("infcode", -1);
+                            job.Add("err_msg", "医保动态库业务调用失败invokeBusiessByDLL:" + errMsg);
+                            return job;
+                        }
                         job = JObject.Parse(pOutString);
                         return job;
                     }
@@ -327,6 +334,12 @@ namespace DordaVik.Helper
                     if (retInt == 0)
                     {
                         retInt = invokeBusiessByDLL(data.ToString(), ref pOutString, ref errMsg);
+                        if (retInt != 0 && pOutString == "")
+                        {
+                            job.Add("infcode", -1);
+                            job.Add("err_msg", "医保动态库业务调用失败invokeBusiessByDLL:" + errMsg);
+                            return job;
+                        }
                         job = JObject.Parse(pOutString);                     
                         return job;
                     }
@@ -431,6 +444,7 @@ namespace DordaVik.Helper
             string outMsg= string.Empty;
             int errorCode = 0;
             string outAllMsg = "";
+            FileStream fs = null;
             try
             {
                 JObject obj = JObject.Parse(data);
@@ -446,7 +460,7 @@ namespace DordaVik.Helper
 
                     File.Delete(filePath);
                 }
-                FileStream fs = new FileStream(filePath, FileMode.Append, FileAccess.Write, FileShare.ReadWrite);
+                fs = new FileStream(filePath, FileMode.Append, FileAccess.Write, FileShare.ReadWrite);
                 Global.curEvt.URL = Global.inf.centerURL;
                 HttpWebRequest request = (HttpWebRequest)WebRequest.Create(Global.curEvt.URL);
                 request.Method = "POST";
@@ -478,6 +492,7 @@ namespace DordaVik.Helper
                     requestStream = null;
                     errorCode = -100;
                     outMsg = "连接服务器失败!";
+                    return JsonHelper.setExceptionJson(errorCode, outMsg);
                 }
                 requestStream.Write(byData, 0, byData.Length);
                 requestStream.Close();
@@ -516,6 +531,7 @@ namespace DordaVik.Helper
             }
             finally
             {
+                fs?.Close();
                 Global.writeLog("DownloadCenterFile(" + Global.curEvt.URL + ")", data, outAllMsg);
             }
         }
@@ -612,6 +628,7 @@ namespace DordaVik.Helper
                 Global.curEvt.URL = Global.inf.centerURL;
                 //调用从插件加载文件的函数
                 int retInt = invokeDownloadFileByDLL(Global.inf.hospitalNO, Global.inf.CreditID, Global.inf.BusinessID, data.ToString(), ref outAllMsg, ref outMsg);
+                fs.Close();
                 if (retInt == 0)
                 {
                     dynamic tempJob = new JObject();
@@ -734,6 +751,7 @@ namespace DordaVik.Helper
                 catch (WebException e)
                 {
                     response = e.Response as HttpWebResponse;
+                    response?.Close();
                     return JsonHelper.setExceptionJson(-99, "centerServeiceInvok中获得响应流异常", e.Message);
                 }
                
