@@ -4,7 +4,7 @@ ROOT="$(cd "$(dirname "${BASH_SOURCE[0]}")" && pwd)"
 if ! command -v mono >/dev/null || ! command -v xvfb-run >/dev/null || ! command -v xdg-open >/dev/null || ! command -v gcc >/dev/null || ! fc-list :lang=zh 2>/dev/null | grep -q .; then
   apt-get update -qq && DEBIAN_FRONTEND=noninteractive apt-get install -y -qq mono-devel xvfb xauth xdg-utils gcc fontconfig fonts-wqy-microhei >/dev/null
 fi
-ini() { sed -n "/^\[$1\]/,/^\[/p" "$ROOT/Config.ini" | sed -n "s/^$2=//p" | tr -d '\r'; }
+ini() { sed -n "/^\[$1\]/,/^\[/p" "$ROOT/DordaVik/Config.ini" | sed -n "s/^$2=//p" | tr -d '\r'; }
 
 start_servers() {
   dotnet build "$ROOT/stubs/Iris/Iris.csproj" -v q -nologo >/dev/null

@@ -3,10 +3,10 @@
 set -e
 cd "$(dirname "$0")"
 source ./servers.sh
-dotnet build DordaVik.csproj -v q -nologo >/dev/null
+dotnet build DordaVik/DordaVik.csproj -v q -nologo >/dev/null
 start_servers tests/seed.sql
 trap stop_servers EXIT
-cd bin/Debug/net48
+cd DordaVik/bin/Debug/net48
 mkdir -p D:
 for module in "${@:-BasicData}"; do
   if [ -n "$DISPLAY" ]; then MONO_IOMAP=all mono DordaVik.exe "$module"

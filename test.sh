@@ -7,5 +7,5 @@ dotnet build tests/DordaVik.Tests.csproj -v q -nologo
 start_servers tests/seed.sql
 trap stop_servers EXIT
 cd tests/bin/Debug/net48
-MONO_IOMAP=all LD_LIBRARY_PATH="$ROOT/bin/Debug/net48" xvfb-run -a -s "-screen 0 1280x800x24" \
+MONO_IOMAP=all LD_LIBRARY_PATH="$ROOT/DordaVik/bin/Debug/net48" xvfb-run -a -s "-screen 0 1280x800x24" \
   mono ~/.nuget/packages/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe DordaVik.Tests.dll -parallel none "$@"
