@@ -39,9 +39,9 @@ namespace DordaVik.Tests
         }
 
         [Fact]
-        public void Job01_OpensOnDictionaryTypeWithItsFirstPage()
+        public void OpensOnDictionaryTypeWithItsFirstPage()
         {
-            var header = new MIIrisServices().insertDictionary(new JObject { { "InsuCode", "job1" } });
+            var header = new MIIrisServices().insertDictionary(new JObject { { "InsuCode", "test_dic" } });
             string dr = JsonHelper.getDestValue(header, "data.HBDictionaryDr");
             new MIIrisServices().insertDictionaryDataDetail(new JArray(new JObject { { "HBDictionaryDr", dr }, { "Code", "J1" }, { "Descripts", "第一类" } }));
             var form = UI.New<BasicData>();
@@ -51,7 +51,7 @@ namespace DordaVik.Tests
         }
 
         [Fact]
-        public void Job02_QueriesDownloadedCatalogueByCodeAndNameWithPages()
+        public void QueriesDownloadedCatalogueByCodeAndNameWithPages()
         {
             InsertCatalogue(4, "T2A01|测试诊断甲|", "T2A02|测试诊断乙|", "T2B01|测试诊断甲|");
             var form = UI.New<BasicData>();
@@ -69,7 +69,7 @@ namespace DordaVik.Tests
         }
 
         [Fact]
-        public void Job03_DownloadsDrugCatalogueFromVersionAndImportsIt()
+        public void DownloadsDrugCatalogueFromVersionAndImportsIt()
         {
             var form = UI.New<BasicData>();
             UI.Messages(() => ((UIRadioButtonGroup)UI.Get(form, "rbgDirecType")).SelectedIndex = 0);
@@ -85,7 +85,7 @@ namespace DordaVik.Tests
         }
 
         [Fact]
-        public void Job04_DownloadsOneDictionaryTypeAndImportsIt()
+        public void DownloadsOneDictionaryTypeAndImportsIt()
         {
             var form = UI.New<BasicData>();
             ((TextBox)UI.Get(form, "tbDicType")).Text = "med_type";
@@ -95,7 +95,7 @@ namespace DordaVik.Tests
         }
 
         [Fact]
-        public void Job05_QueriesCentreCatalogueByNameCodeApprovalNumberWithPages()
+        public void QueriesCentreCatalogueByNameCodeApprovalNumberWithPages()
         {
             InsertCatalogue(3, "T5C01|测试耗材|T5注准01", "T5C02|测试耗材|T5注准02", "T5C03|其他耗材|T5注准03");
             var form = UI.New<BasicData>();
@@ -115,7 +115,7 @@ namespace DordaVik.Tests
         }
 
         [Fact]
-        public void Job06_QueriesHisItemsByMappingFilterAndTextAndTypeChangeResets()
+        public void QueriesHisItemsByMappingFilterAndTextAndTypeChangeResets()
         {
             var form = MappedDrugs();
             Assert.Equal(new[] { "Y001", "Y002", "Y003" }, Grid(form, "dgvHISDirectory").Rows.Cast<DataRow>().Select(r => r["itemCode"].ToString()));
@@ -132,7 +132,7 @@ namespace DordaVik.Tests
         }
 
         [Fact]
-        public void Job07_UploadsAndWithdrawsOneMappingAndShowsCentreRefusal()
+        public void UploadsAndWithdrawsOneMappingAndShowsCentreRefusal()
         {
             var form = MappedDrugs();
             Assert.Equal(new[] { "目录对照关系上传成功！" }, UI.Call(form, "ToolStripMenuItem_Upload_Click"));
@@ -152,7 +152,7 @@ namespace DordaVik.Tests
         }
 
         [Fact]
-        public void Job08_UploadsAndWithdrawsAllMappingsListingFailures()
+        public void UploadsAndWithdrawsAllMappingsListingFailures()
         {
             var form = MappedDrugs();
             var up = UI.Call(form, "btnUpShip_Click").Single();
@@ -166,7 +166,7 @@ namespace DordaVik.Tests
         }
 
         [Fact]
-        public void Job09_ExportsHisMappingListToXls()
+        public void ExportsHisMappingListToXls()
         {
             Directory.CreateDirectory("D:");
             var form = MappedDrugs();
@@ -181,7 +181,7 @@ namespace DordaVik.Tests
         }
 
         [Fact]
-        public void Job10_CloseButtonClosesTheWindow()
+        public void CloseButtonClosesTheWindow()
         {
             var form = UI.New<BasicData>();
             form.Show();

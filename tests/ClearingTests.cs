@@ -49,7 +49,7 @@ namespace DordaVik.Tests
         }
 
         [Fact]
-        public void Job11_StepsClearingMonthAndOffsiteDays()
+        public void StepsClearingMonthAndOffsiteDays()
         {
             var form = Open();
             UI.Call(form, "btnAddMonth_Click");
@@ -62,7 +62,7 @@ namespace DordaVik.Tests
         }
 
         [Fact]
-        public void Job12_QueriesMonthSummaryAndAppliesForClearingOnce()
+        public void QueriesMonthSummaryAndAppliesForClearingOnce()
         {
             var form = Open();
             Assert.Empty(UI.Call(form, "btnQueryClrSum_Click"));
@@ -78,7 +78,7 @@ namespace DordaVik.Tests
         }
 
         [Fact]
-        public void Job13And14_QueriesOffsiteSettlementsAndReconcilesThem()
+        public void QueriesOffsiteSettlementsAndReconcilesThem()
         {
             var form = Open();
             Assert.Equal(new[] { "请先查询结算信息！" }, UI.Call(form, "uiButton2_Click"));
@@ -96,7 +96,7 @@ namespace DordaVik.Tests
         }
 
         [Fact]
-        public void Job15And16_QueriesSummaryByGroupingAndShowsItsRecords()
+        public void QueriesSummaryByGroupingAndShowsItsRecords()
         {
             var form = Summary(1, 2);
             var sum = Grid(form, "dgvSettlSummary");
@@ -116,7 +116,7 @@ namespace DordaVik.Tests
         }
 
         [Fact]
-        public void Job17_ReconcilesEverySummaryRowListingTheUnbalancedOne()
+        public void ReconcilesEverySummaryRowListingTheUnbalancedOne()
         {
             Assert.Equal(new[] { "请先查询结算信息！" }, UI.Call(Open(), "tsmCheck_Batch_Click"));
             var form = Summary(1, 2, 3);
@@ -126,7 +126,7 @@ namespace DordaVik.Tests
         }
 
         [Fact]
-        public void Job18_ManualReconciliationSendsTypedDetail()
+        public void ManualReconciliationSendsTypedDetail()
         {
             var form = Open();
             ((RichTextBox)UI.Get(form, "rtbCheckDetailLog")).Text = "{\"data\":{\"setl_id\":\"S0003\",\"medfee_sumamt\":\"5000\",\"fund_pay_sumamt\":\"3500\",\"acct_pay\":\"0\"}}";
@@ -136,7 +136,7 @@ namespace DordaVik.Tests
         }
 
         [Fact]
-        public void Job19_CloseButtonClosesTheWindow()
+        public void CloseButtonClosesTheWindow()
         {
             var form = Open();
             UI.Call(form, "btnClose_Click");

@@ -20,7 +20,7 @@ namespace DordaVik.Tests
         }
 
         [Fact]
-        public void Job20_ListsSignInsAndSignsOutTheSelectedOneOnce()
+        public void ListsSignInsAndSignsOutTheSelectedOneOnce()
         {
             JObject rtn;
             Assert.Equal(0, new CenterBusiness().signIn(out rtn));
@@ -39,7 +39,7 @@ namespace DordaVik.Tests
         }
 
         [Fact]
-        public void Job21_InsertsThenUpdatesA2301DetailAndShowsIrisErrors()
+        public void InsertsThenUpdatesA2301DetailAndShowsIrisErrors()
         {
             var form = Open();
             var text = (RichTextBox)UI.Get(form, "rtb_InParam");
@@ -60,7 +60,7 @@ namespace DordaVik.Tests
         }
 
         [Fact]
-        public void Job22_DealNumberBoxShowsOnlyWhileChecked()
+        public void DealNumberBoxShowsOnlyWhileChecked()
         {
             var form = Open();
             var check = (CheckBox)UI.Get(form, "Chk_DealNo");
