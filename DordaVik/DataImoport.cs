@@ -155,11 +155,11 @@ namespace DordaVik
 
             try
             {
-                JArray nijajaList = new JArray();
+                JArray detailList = new JArray();
                 // An empty jaList sends no details and returns code 0, but the header created
                 // above remains.
-                int jaListErrorMessage = jaList.Count;
-                uiProcessBar.Maximum = jaListErrorMessage;
+                int jaListCount = jaList.Count;
+                uiProcessBar.Maximum = jaListCount;
                 for (int i = 0; i < jaList.Count; i++)
                 {
                     uiProcessBar.Value = i + 1;
@@ -173,31 +173,31 @@ namespace DordaVik
                     // catch returns -1 after earlier batches have already been inserted.
                     Value.Code = jaList[i]["value"].ToString();
                     Value.Descripts = jaList[i]["label"].ToString();
-                    nijajaList.Add(Value);
+                    detailList.Add(Value);
                     int i1 = i + 1;
                     // Details are sent in fixed batches of 50. With 120 items, that is 50, 50, and
                     // then 20 sent by the final check below.
                     if (i1 % 50 == 0 && i != 0)
                     {
-                        JObject DictionaryDataDetailRes = mis.insertDictionaryDataDetail(nijajaList);
+                        JObject DictionaryDataDetailRes = mis.insertDictionaryDataDetail(detailList);
                         if (DictionaryDataDetailRes["errorCode"].ToString() != "0")
                         {
                             errorCode += 1;
                             errorMessage = errorMessage + "\r\n" + DictionaryDataDetailRes["errorMessage"].ToString();
                         }
 
-                        nijajaList = new JArray();
+                        detailList = new JArray();
                     }
-                    if (i1 == jaListErrorMessage && i1 % 50 != 0)
+                    if (i1 == jaListCount && i1 % 50 != 0)
                     {
-                        JObject DictionaryDataDetailRes = mis.insertDictionaryDataDetail(nijajaList);
+                        JObject DictionaryDataDetailRes = mis.insertDictionaryDataDetail(detailList);
                         if (DictionaryDataDetailRes["errorCode"].ToString() != "0")
                         {
                             errorCode += 1;
                             errorMessage = errorMessage + "\r\n" + DictionaryDataDetailRes["errorMessage"].ToString();
                         }
 
-                        nijajaList = new JArray();
+                        detailList = new JArray();
                     }
                 }
                 // As with the txt import, the code is minus the count of failed batches.

@@ -10,7 +10,7 @@ namespace DordaVik.Common
         {
             try
             {
-                String madAddress = "";
+                String macAddress = "";
                 ManagementClass mc;
                 mc = new ManagementClass("Win32_NetworkAdapterConfiguration");
 
@@ -22,7 +22,7 @@ namespace DordaVik.Common
                     // the order WMI returns decides which MAC is used.
                     if ((bool)mo["IPEnabled"] == true)
                     {
-                        madAddress = mo["MacAddress"].ToString();
+                        macAddress = mo["MacAddress"].ToString();
                         mo.Dispose();
                         break;
                     }
@@ -30,7 +30,7 @@ namespace DordaVik.Common
 
                 moc2 = null;
                 mc = null;
-                return madAddress;
+                return macAddress;
 
 
 

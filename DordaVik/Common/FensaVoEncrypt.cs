@@ -33,10 +33,10 @@ namespace DordaVik.Common
             {
                 IntPtr pSignature = IntPtr.Zero;
                 IntPtr pCipher = IntPtr.Zero;
-                int l = Signature(userid, sm2key, sm4key, plain2, type, ref pSignature, ref pCipher);
-                if (l != 0)
+                int status = Signature(userid, sm2key, sm4key, plain2, type, ref pSignature, ref pCipher);
+                if (status != 0)
                 {
-                    return "签名异常：" + l;
+                    return "签名异常：" + status;
                 }
                 cipher = Marshal.PtrToStringAnsi(pCipher);
                 return Marshal.PtrToStringAnsi(pSignature);

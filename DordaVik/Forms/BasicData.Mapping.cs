@@ -56,7 +56,7 @@ namespace DordaVik.Forms
             //返回信息
             string rtnMsg = "";
 
-            string pakage_id = "";
+            string list_type = "";
             int selectedRowIndex = ((DataTable)dgvHISDirectory.DataSource).Rows.IndexOf(((DataRowView)dgvHISDirectory.CurrentRow.DataBoundItem).Row);
             DataTable dt = (DataTable)dgvHISDirectory.DataSource;
             // SelectedIndex 0, 1 and 2 become 1, 2 and 3, which map to the list types 101, 201 and
@@ -64,15 +64,15 @@ namespace DordaVik.Forms
             int direct_type_row_index = this.rbgDirecType_C.SelectedIndex + 1;//所选中的目录对照资料类型rowIndex
             if (direct_type_row_index == 1)
             {
-                pakage_id = "101";//药品字典类型
+                list_type = "101";//药品字典类型
             }
             else if (direct_type_row_index == 2)
             {
-                pakage_id = "201";//诊疗字典类型
+                list_type = "201";//诊疗字典类型
             }
             else if (direct_type_row_index == 3)
             {
-                pakage_id = "301";//材料字典类型
+                list_type = "301";//材料字典类型
             }
 
             // The index is that of the current row's own record in the DataTable, so it holds
@@ -87,7 +87,7 @@ namespace DordaVik.Forms
             JObject dataRow = new JObject();
             dataRow.Add("fixmedins_hilist_id", id);
             dataRow.Add("fixmedins_hilist_name", desc);
-            dataRow.Add("list_type", pakage_id);
+            dataRow.Add("list_type", list_type);
             dataRow.Add("med_list_codg", code);   //医保药品目录编码
             dataRow.Add("begndate", begndate);
             dataRow.Add("enddate", "");
@@ -190,7 +190,7 @@ namespace DordaVik.Forms
             }
             //返回信息
             string rtnMsg = "";
-            string pakage_id = "";
+            string list_type = "";
             string rtnMsgTmp = "";
             bool b_flag = true;
             JObject dynamicJson = new JObject();
@@ -200,15 +200,15 @@ namespace DordaVik.Forms
             int direct_type_row_index = this.rbgDirecType_C.SelectedIndex + 1;//所选中的目录对照资料类型rowIndex
             if (direct_type_row_index == 1)
             {
-                pakage_id = "101";//药品字典类型
+                list_type = "101";//药品字典类型
             }
             else if (direct_type_row_index == 2)
             {
-                pakage_id = "201";//诊疗字典类型
+                list_type = "201";//诊疗字典类型
             }
             else if (direct_type_row_index == 3)
             {
-                pakage_id = "301";//材料字典类型
+                list_type = "301";//材料字典类型
             }
             DataTable dt = (DataTable)dgvHISDirectory.DataSource;
 
@@ -223,7 +223,7 @@ namespace DordaVik.Forms
                 JObject dataRow = new JObject();
                 dataRow.Add("fixmedins_hilist_id", id);
                 dataRow.Add("fixmedins_hilist_name", desc);
-                dataRow.Add("list_type", pakage_id);
+                dataRow.Add("list_type", list_type);
                 dataRow.Add("med_list_codg", code);   //医保药品目录编码
                 dataRow.Add("begndate", begndate);
                 dataRow.Add("enddate", "");
@@ -285,15 +285,15 @@ namespace DordaVik.Forms
             int direct_type_row_index = this.rbgDirecType_C.SelectedIndex + 1;//所选中的目录对照资料类型rowIndex
             if (direct_type_row_index == 1)
             {
-                rtnMsg = "101";//药品字典类型
+                list_type = "101";//药品字典类型
             }
             else if (direct_type_row_index == 2)
             {
-                rtnMsg = "201";//诊疗字典类型
+                list_type = "201";//诊疗字典类型
             }
             else if (direct_type_row_index == 3)
             {
-                rtnMsg = "301";//材料字典类型
+                list_type = "301";//材料字典类型
             }
             DataTable dt = (DataTable)dgvHISDirectory.DataSource;
             for (int i = 0; i < dt.Rows.Count; i++)
@@ -303,7 +303,7 @@ namespace DordaVik.Forms
                 JObject dataRow = new JObject();
                 dataRow.Add("fixmedins_code", Variables.Global.inf.hospitalNO);
                 dataRow.Add("fixmedins_hilist_id", hisCode);
-                dataRow.Add("list_type", rtnMsg);
+                dataRow.Add("list_type", list_type);
                 dataRow.Add("med_list_codg", insuCode);
                 JObject jsonData = new JObject();
                 jsonData.Add("data", dataRow);
@@ -311,10 +311,10 @@ namespace DordaVik.Forms
                 //中心服务器调用
                 JObject rtnData = invoker.invokeCenterService("3302", JsonHelper.setCenterInpar("3302", jsonData));
                 //分析中心服务器返回值
-                if (JsonHelper.parseCenterRtnValue(rtnData, out list_type) != 0)
+                if (JsonHelper.parseCenterRtnValue(rtnData, out rtnMsg) != 0)
                 {
                     b_flag = false;
-                    rtnMsgTmp = rtnMsgTmp + "<" + jsonData.ToString() + "：" + list_type + ">";
+                    rtnMsgTmp = rtnMsgTmp + "<" + jsonData.ToString() + "：" + rtnMsg + ">";
                 }
             }
             if (b_flag == false)
