@@ -166,8 +166,8 @@ namespace DordaVik
                     dynamic Value = new JObject();
                     Value.ID = "";
                     Value.updateUserID = Global.user.ID;
-                    Value.HospitalDr = (int)Global.inf.hospitalDr;
-                    Value.InterfaceDr = (int)Global.inf.interfaceDr;
+                    Value.HospitalDr = Global.inf.hospitalDr;
+                    Value.InterfaceDr = Global.inf.interfaceDr;
                     Value.HBDictionaryDr = HBDictionaryDr;
                     // Each item must have "value" and "label" keys. A missing key throws, and the
                     // catch returns -1 after earlier batches have already been inserted.

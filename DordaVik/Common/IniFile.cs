@@ -67,7 +67,7 @@ namespace DordaVik.Common
             {
                 // The return value counts characters, not bytes, and excludes the final null;
                 // names are separated by nulls.
-                string local = Marshal.PtrToStringAuto(pReturnedString, (int)bytesReturned).ToString();
+                string local = Marshal.PtrToStringAuto(pReturnedString, (int)bytesReturned);
                 // new char[1] holds a single null char, so this splits on the separators and drops
                 // empty entries.
                 result = local.Split(new char[1], StringSplitOptions.RemoveEmptyEntries);

@@ -57,8 +57,8 @@ namespace DordaVik.Forms
             string rtnMsg = "";
 
             string list_type = "";
-            int selectedRowIndex = ((DataTable)dgvHISDirectory.DataSource).Rows.IndexOf(((DataRowView)dgvHISDirectory.CurrentRow.DataBoundItem).Row);
             DataTable dt = (DataTable)dgvHISDirectory.DataSource;
+            int selectedRowIndex = dt.Rows.IndexOf(((DataRowView)dgvHISDirectory.CurrentRow.DataBoundItem).Row);
             // SelectedIndex 0, 1 and 2 become 1, 2 and 3, which map to the list types 101, 201 and
             // 301. Any other index leaves the type as an empty string and sends it unchanged.
             int direct_type_row_index = this.rbgDirecType_C.SelectedIndex + 1;//所选中的目录对照资料类型rowIndex

@@ -192,7 +192,7 @@ namespace DordaVik.Forms
         private void Btn_Query_Click(object sender, EventArgs e)
         {
             DataTable dtInterface = (DataTable)cbxInterface.DataSource;
-            int idx = (int)cbxInterface.SelectedIndex;
+            int idx = cbxInterface.SelectedIndex;
 
             string sqlStr = "SELECT SUM(BillType*Sumamt) AS medfee_sumamt,count(*) AS fixmedins_setl_cnt,SUM(BillType*PersonCashPay) AS cash_payamt,  ";
             sqlStr += " SUM(billType*AccountPaySumamt) AS acct_pay,SUM(BillType*FundPaySumamt) AS fund_pay_sumamt ";

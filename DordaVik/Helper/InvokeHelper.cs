@@ -259,7 +259,7 @@ namespace DordaVik.Helper
                     retInt = InvokeInitByDLL(ref errMsg);
                     if (retInt == 0)
                     {
-                        retInt = invokeBusiessByDLL(((JObject)data).ToString(), ref pOutString, ref errMsg);
+                        retInt = invokeBusiessByDLL(data.ToString(), ref pOutString, ref errMsg);
                         if (retInt != 0 && pOutString == "")
                         {
                             job.Add("infcode", -1);
@@ -280,7 +280,7 @@ namespace DordaVik.Helper
                 }
                 else
                 {
-                    job = invokeCenterService(((JObject)data).ToString());
+                    job = invokeCenterService(data.ToString());
                     outString = JsonHelper.Compress(job);
                     return job;
                 }
@@ -333,7 +333,7 @@ namespace DordaVik.Helper
                     retInt = InvokeInitByDLL(ref errMsg);
                     if (retInt == 0)
                     {
-                        retInt = invokeBusiessByDLL(data.ToString(), ref pOutString, ref errMsg);
+                        retInt = invokeBusiessByDLL(data, ref pOutString, ref errMsg);
                         if (retInt != 0 && pOutString == "")
                         {
                             job.Add("infcode", -1);
@@ -627,7 +627,7 @@ namespace DordaVik.Helper
                 FileStream fs = new FileStream(filePath, FileMode.Append, FileAccess.Write, FileShare.ReadWrite);
                 Global.curEvt.URL = Global.inf.centerURL;
                 //调用从插件加载文件的函数
-                int retInt = invokeDownloadFileByDLL(Global.inf.hospitalNO, Global.inf.CreditID, Global.inf.BusinessID, data.ToString(), ref outAllMsg, ref outMsg);
+                int retInt = invokeDownloadFileByDLL(Global.inf.hospitalNO, Global.inf.CreditID, Global.inf.BusinessID, data, ref outAllMsg, ref outMsg);
                 fs.Close();
                 if (retInt == 0)
                 {
@@ -708,8 +708,8 @@ namespace DordaVik.Helper
             }
             catch (Exception e)
             {
-                retString = (JsonHelper.setExceptionJson(-100, "保存日志异常", e.Message)).ToString();
-                Global.writeLog_Iris("保存日志异常:" + retString.ToString());
+                retString = JsonHelper.setExceptionJson(-100, "保存日志异常", e.Message).ToString();
+                Global.writeLog_Iris("保存日志异常:" + retString);
             }
         }
         #endregion
