@@ -733,8 +733,7 @@ namespace Axchsinterfaceyn
 			{
 				throw new AxHost.InvalidActiveXStateException("Init", AxHost.ActiveXInvokeKind.MethodInvoke);
 			}
-			string result = ocx.Init(fixmedins_code, infosyscode, infosyssign, url);
-			return result;
+			return ocx.Init(fixmedins_code, infosyscode, infosyssign, url);
 		}
 
 		/// <summary>
@@ -747,8 +746,7 @@ namespace Axchsinterfaceyn
 			{
 				throw new AxHost.InvalidActiveXStateException("BusinessHandle", AxHost.ActiveXInvokeKind.MethodInvoke);
 			}
-			string result = ocx.BusinessHandle(fixmedins_code, infosyscode, infosyssign, inputData);
-			return result;
+			return ocx.BusinessHandle(fixmedins_code, infosyscode, infosyssign, inputData);
 		}
 
 		public virtual string ModifyCardPWD(string fixmedins_code, string infosyscode, string infosyssign, string inputData)
@@ -757,8 +755,7 @@ namespace Axchsinterfaceyn
 			{
 				throw new AxHost.InvalidActiveXStateException("ModifyCardPWD", AxHost.ActiveXInvokeKind.MethodInvoke);
 			}
-			string result = ocx.ModifyCardPWD(fixmedins_code, infosyscode, infosyssign, inputData);
-			return result;
+			return ocx.ModifyCardPWD(fixmedins_code, infosyscode, infosyssign, inputData);
 		}
 
 		public virtual string DownloadFile(string fixmedins_code, string infosyscode, string infosyssign, string inputData)
@@ -767,8 +764,7 @@ namespace Axchsinterfaceyn
 			{
 				throw new AxHost.InvalidActiveXStateException("DownloadFile", AxHost.ActiveXInvokeKind.MethodInvoke);
 			}
-			string result = ocx.DownloadFile(fixmedins_code, infosyscode, infosyssign, inputData);
-			return result;
+			return ocx.DownloadFile(fixmedins_code, infosyscode, infosyssign, inputData);
 		}
 
 		/// <summary>
@@ -780,8 +776,7 @@ namespace Axchsinterfaceyn
 			{
 				throw new AxHost.InvalidActiveXStateException("UploadFile", AxHost.ActiveXInvokeKind.MethodInvoke);
 			}
-			string result = ocx.UploadFile(fixmedins_code, infosyscode, infosyssign, fileName, inputData);
-			return result;
+			return ocx.UploadFile(fixmedins_code, infosyscode, infosyssign, fileName, inputData);
 		}
 
 		/// <summary>
@@ -805,8 +800,7 @@ namespace Axchsinterfaceyn
 			{
 				throw new AxHost.InvalidActiveXStateException("BusinessHandleW", AxHost.ActiveXInvokeKind.MethodInvoke);
 			}
-			string result = ocx.BusinessHandleW(fixmedins_code, infosyscode, infosyssign, inputData);
-			return result;
+			return ocx.BusinessHandleW(fixmedins_code, infosyscode, infosyssign, inputData);
 		}
 
 		protected override void CreateSink()

@@ -123,7 +123,6 @@ namespace DordaVik
         {
             int errorCode = 0;
             string errorMessage = "";
-            string json = "";
             string HBDictionaryDr = "";
             try
             {
@@ -201,15 +200,11 @@ namespace DordaVik
                     }
                 }
                 // As with the txt import, the code is minus the count of failed batches.
-                JObject retun = JsonHelper.setExceptionJson(0 - errorCode, errorMessage);
-                json = retun.ToString();
-                return retun;
+                return JsonHelper.setExceptionJson(0 - errorCode, errorMessage);
             }
             catch (Exception e)
             {
-                JObject retun = JsonHelper.setExceptionJson(-1, "importDictinary", e.Message);
-                json = retun.ToString();
-                return retun;
+                return JsonHelper.setExceptionJson(-1, "importDictinary", e.Message);
             }
         }
     }

@@ -46,9 +46,7 @@ namespace DordaVik.Common
         {
             System.Net.IPHostEntry ipEntry = System.Net.Dns.GetHostEntry(System.Net.Dns.GetHostName());
             // Takes the first IPv4 address of the host.
-            string sAddr = Array.Find(ipEntry.AddressList, a => a.AddressFamily == System.Net.Sockets.AddressFamily.InterNetwork).ToString();
-
-            return sAddr;
+            return Array.Find(ipEntry.AddressList, a => a.AddressFamily == System.Net.Sockets.AddressFamily.InterNetwork).ToString();
         }
         public ComputerInfo()
         { }

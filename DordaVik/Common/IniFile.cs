@@ -89,7 +89,7 @@ namespace DordaVik.Common
             // Values longer than 254 characters are cut off; a missing key gives an empty string.
             StringBuilder temp = new StringBuilder(255);
 
-            int i = GetPrivateProfileString(Section, Key, "", temp,
+            GetPrivateProfileString(Section, Key, "", temp,
                 255, this.FullPath);
 
 

@@ -53,7 +53,7 @@ namespace DordaVik.Common
                     }
                     else
                     {//目标路径所在的根目录存在 创建目录
-                        DirectoryInfo directoryInfo = Directory.CreateDirectory(path);
+                        Directory.CreateDirectory(path);
                         return true;
                     }
                 }

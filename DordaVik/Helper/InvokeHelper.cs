@@ -46,13 +46,11 @@ namespace DordaVik.Helper
         public JObject invokeIrisService(string data, string serviceDesc)
         {
             string rtnResult = "";
-            string url = "";
             JObject joRtn = new JObject();
             try
             {
-                url = serviceURL;
                 ServicePointManager.SecurityProtocol = SecurityProtocolType.Ssl3 | SecurityProtocolType.Tls | SecurityProtocolType.Tls11 | SecurityProtocolType.Tls12;
-                HttpWebRequest req = (HttpWebRequest)WebRequest.Create(url);
+                HttpWebRequest req = (HttpWebRequest)WebRequest.Create(serviceURL);
                 byte[] requestBytes = Encoding.GetEncoding("UTF-8").GetBytes(data);
                 req.Method = "POST";
                 req.ContentLength = requestBytes.Length;
@@ -74,7 +72,6 @@ namespace DordaVik.Helper
             catch (Exception ex)
             {
                 joRtn = JsonHelper.setExceptionJson(-1, serviceDesc, ex.Message);
-                rtnResult = JsonConvert.SerializeObject(joRtn);
                 return joRtn;
             }
         }
@@ -162,8 +159,7 @@ namespace DordaVik.Helper
                 request.Headers.Add("fixmedins_code", hospitalNO);
                 request.Headers.Add("infosyscode", CreditID);
 
-                string requestBody =  data;               
-                byte[] byData = Encoding.UTF8.GetBytes(requestBody);
+                byte[] byData = Encoding.UTF8.GetBytes(data);
                 //设置参数的大小
                 request.ContentLength = byData.Length;
                 //获得请求流
@@ -197,7 +193,6 @@ namespace DordaVik.Helper
             }
             catch (Exception e1)
             {
-                outString = "调用中心服务异常"+e1.Message;
                 job.Add("infcode", -1);
                 job.Add("err_msg", "invokeCenterService(1):" + e1.Message);
                 return job;
@@ -245,7 +240,6 @@ namespace DordaVik.Helper
         public JObject invokeCenterService(string funNO, JObject data)
         {
             JObject job = new JObject();
-            string outString = "";
             bool noCertificate = false;//true 不走互认证接口
             int retInt = 0;
             try
@@ -273,7 +267,6 @@ namespace DordaVik.Helper
                     {
                         job.Add("infcode", -1);
                         job.Add("err_msg", "医保动态库初始化失败invokeInitByDLL:"+errMsg);
-                        outString = JsonHelper.Compress(job);
                         return job;                    
                     }    
                    
@@ -281,7 +274,6 @@ namespace DordaVik.Helper
                 else
                 {
                     job = invokeCenterService(data.ToString());
-                    outString = JsonHelper.Compress(job);
                     return job;
                 }
                
@@ -296,8 +288,6 @@ namespace DordaVik.Helper
                 {
                     job.Add("err_msg", "invokeCenterService(2):" + e1.Message);
                 }
-               
-                outString = JsonHelper.Compress(job);
                 return job;
 
             }
@@ -311,9 +301,7 @@ namespace DordaVik.Helper
         public JObject invokeCenterService(string funNO, string data)
         {
             JObject job = new JObject();
-            string outString = "";
             int retInt = 0;
-            bool noCertificate = false;//true 不走互认证接口
             try
             {
                 Global.curEvt.URL = Global.inf.centerURL;
@@ -347,14 +335,12 @@ namespace DordaVik.Helper
                     {
                         job.Add("infcode", -1);
                         job.Add("err_msg", "医保动态库初始化失败invokeInitByDLL:" + errMsg);
-                        outString = JsonHelper.Compress(job);
                         return job;
                     }
                 }
                 else
                 {
                     job = invokeCenterService(data);
-                    outString = JsonHelper.Compress(job);
                     return job;
                 }
 
@@ -369,8 +355,6 @@ namespace DordaVik.Helper
                 {
                     job.Add("err_msg", "invokeCenterService(3):" + e1.Message);
                 }
-
-                outString = JsonHelper.Compress(job);
                 return job;
             }
             finally
@@ -382,9 +366,6 @@ namespace DordaVik.Helper
         public JObject invokeMPService(string funNO, string data)
         {
             JObject job = new JObject();
-            string outString = "";
-            int retInt = 0;
-            bool noCertificate = false;//true 不走互认证接口
             try
             {               
                 Global.curEvt.URL = Global.inf.centerURL;
@@ -396,7 +377,6 @@ namespace DordaVik.Helper
                     Global.inf.centerURL = Global.curEvt.URL;
                 }
                 job = invokeCenterService(data);
-                outString = JsonHelper.Compress(job);
                 return job;
 
             }
@@ -410,8 +390,6 @@ namespace DordaVik.Helper
                 {
                     job.Add("err_msg", "invokeCenterService(3):" + e1.Message);
                 }
-
-                outString = JsonHelper.Compress(job);
                 return job;
             }
             finally
@@ -453,7 +431,7 @@ namespace DordaVik.Helper
                 CheckDownloadPath(Global.curEvt.path + @"\Download", filePath);
                 if (!Directory.Exists(Global.curEvt.path + @"\Download"))
                 {
-                    DirectoryInfo di = Directory.CreateDirectory(Global.curEvt.path + @"\Download");
+                    Directory.CreateDirectory(Global.curEvt.path + @"\Download");
                 }
                 if (File.Exists(filePath))
                 {
@@ -477,8 +455,7 @@ namespace DordaVik.Helper
                 request.Headers.Add("hsf_nonce", nonce);
                 request.Headers.Add("fixmedins_code", hospitalNO);
                 request.Headers.Add("infosyscode", CreditID);
-                string requestBody = data;
-                byte[] byData = Encoding.UTF8.GetBytes(requestBody);
+                byte[] byData = Encoding.UTF8.GetBytes(data);
                 request.ContentLength = byData.Length;
                 //获得请求流
                 Stream requestStream;
@@ -489,7 +466,6 @@ namespace DordaVik.Helper
                 }
                 catch (Exception E)
                 {
-                    requestStream = null;
                     errorCode = -100;
                     outMsg = "连接服务器失败!";
                     return JsonHelper.setExceptionJson(errorCode, outMsg);
@@ -500,11 +476,9 @@ namespace DordaVik.Helper
                 Stream responseStream = response.GetResponseStream();
 
                 byte[] buffer = new byte[1024];
-                int totalWrite = 0;
                 int currRead = responseStream.Read(buffer, 0, buffer.Length);
                 while (currRead > 0)
                 {
-                    totalWrite += currRead;                   
                     fs.Write(buffer, 0, currRead);
                     currRead = responseStream.Read(buffer, 0, buffer.Length);
                 }
@@ -618,7 +592,7 @@ namespace DordaVik.Helper
                 CheckDownloadPath(Global.curEvt.path + @"\Download", filePath);
                 if (!Directory.Exists(Global.curEvt.path + @"\Download"))
                 {
-                    DirectoryInfo di = Directory.CreateDirectory(Global.curEvt.path + @"\Download");
+                    Directory.CreateDirectory(Global.curEvt.path + @"\Download");
                 }
                 if (File.Exists(filePath))
                 {                   
@@ -737,8 +711,7 @@ namespace DordaVik.Helper
                 request.Headers.Add("hsf_nonce", nonce);
                 request.Headers.Add("fixmedins_code", hospitalNO);
                 request.Headers.Add("infosyscode", CreditID);
-                string requestBody = data;
-               byte[] byData = Encoding.UTF8.GetBytes(requestBody);
+                byte[] byData = Encoding.UTF8.GetBytes(data);
                 request.ContentLength = byData.Length;
                 Stream requestStream = request.GetRequestStream();
                 requestStream.Write(byData, 0, byData.Length);
@@ -765,7 +738,6 @@ namespace DordaVik.Helper
             }
             catch (Exception e1)
             {
-                outString = "调用中心服务异常" + e1.Message;
                 job.Add("infcode", -1);
                 job.Add("err_msg", "invokeCenterService(1):" + e1.Message);
                 return job;
@@ -780,7 +752,6 @@ namespace DordaVik.Helper
         public JObject invokeCenterServicePresCir(string funNO, string data)
         {
             JObject job = new JObject();
-            string outString = "";
             try
             {
                 if (funNO == "7101")
@@ -828,7 +799,6 @@ namespace DordaVik.Helper
                     Global.curEvt.URL = Global.inf.centerURL;
                 }
                 job = invokeCenterServicePresCir(data);
-                outString = JsonHelper.Compress(job);
                 return job;
 
             }
@@ -842,8 +812,6 @@ namespace DordaVik.Helper
                 {
                     job.Add("err_msg", "invokeCenterServicePresCir(3):" + e1.Message);
                 }
-
-                outString = JsonHelper.Compress(job);
                 return job;
             }
             finally
@@ -859,7 +827,6 @@ namespace DordaVik.Helper
         public int InvokeInitByDLL(ref string pErrMsg)
         {
             int retInt = -1;
-            JObject job = new JObject();
             try
             {
                 StringBuilder pErrorMsg = new System.Text.StringBuilder(40960);
@@ -896,7 +863,6 @@ namespace DordaVik.Helper
         {
             pErrMsg = "";
             outputData = "";
-            JObject job = new JObject();
             try
             {
                 inputData = inputData.Replace("\n", "").Replace("\t", "").Replace("\r", "");
@@ -937,7 +903,6 @@ namespace DordaVik.Helper
         {
             pErrMsg = "";
             outputData = "";
-            JObject job = new JObject();
             try
             {              
                 StringBuilder errmsg = new StringBuilder(4096);
@@ -982,7 +947,6 @@ namespace DordaVik.Helper
         {
             pErrMsg = "";
             outputData = "";
-            JObject job = new JObject();
             try
             {                
                 inputData = inputData.Replace("\n", "").Replace("\t", "").Replace("\r", "");
