@@ -114,9 +114,6 @@ namespace DordaVik.Forms
             this.pgDownload.PageChanged += new UIPagination.OnPageChangeEventHandler(this.pgDownload_PageChanged);
             this.pgCenterDirect.PageChanged += new UIPagination.OnPageChangeEventHandler(this.pgCenterDirect_PageChanged);
 
-            Font font = new Font("UTF-8", 8F);
-            Font font2 = new Font("UTF-8", 9F);
-
             // Setting index 8 after the ValueChanged handler is attached fires it, so the window
             // opens on the dictionary type and runs that handler, unlike the earlier assignment to
             // 0, which happened before any handler was attached.

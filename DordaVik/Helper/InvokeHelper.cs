@@ -173,7 +173,7 @@ namespace DordaVik.Helper
                
                 try
                 {
-                    response = (HttpWebResponse)request.GetResponse(); ;
+                    response = (HttpWebResponse)request.GetResponse();
                 }
                 catch (WebException e)
                 {
